@@ -71,3 +71,12 @@ public static class Localizator
         return result;
     }
 }
+
+namespace _Localizator
+{
+    public enum Language
+    {
+        RUS,
+        ENG
+    }
+}

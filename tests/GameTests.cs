@@ -77,6 +77,7 @@ public class GameTests
             "click Yes", "wait 1", "click Yes", "ad finished", "touch 540 960", "show");
 
         Assert.Equal("AdsWindow: playing ADSWindowAnimation_Open", Game.Shown(output, "AdsWindow")[0]);
+        Assert.Null(Game.Shown(output, "Ball3Lock")[0]);
         Assert.Contains(Hidden, Game.Shown(output, "TouchObject")[1]);
         Assert.Contains("Toast: Ads is not ready\nUnity Ads: showing rewardedVideo\nUnity Ads: video Finished\nFirebase: Ball_is_Open index=1\n", output);
         Assert.Equal("AdsWindow: playing ADSWindowAnimation_Close", Game.Shown(output, "AdsWindow")[2]);

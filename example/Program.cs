@@ -96,11 +96,10 @@ static class Program
         Console.WriteLine($"Banner {BannerView.last?.ToString() ?? "none"}");
     }
 
-    static GameObject Add(string name, GameObject parent = null, bool active = true)
+    static GameObject Add(string name, GameObject parent = null)
     {
         var go = new GameObject(name);
         go.transform.parent = parent?.transform;
-        go.SetActive(active);
         return go;
     }
 

@@ -73,6 +73,13 @@ public class ColorfulVignetteEffect : MonoBehaviour {
     }
 
     /// <summary>
+    /// Called when the component is destroyed. The DontSave material is not freed with the scene.
+    /// </summary>
+    private void OnDestroy() {
+        DestroyImmediate(material);
+    }
+
+    /// <summary>
     /// Sets the material properties.
     /// </summary>
     private void SetMaterialProperties() {
@@ -108,7 +115,8 @@ public class ColorfulVignetteEffect : MonoBehaviour {
     /// <param name="source">Source render texture.</param>
     /// <param name="destination">Destination render texture.</param>
     private void OnRenderImage(RenderTexture source, RenderTexture destination) {
-        // The material holds the values most recently passed in by SetMaterialProperties.
+        // The settings are passed in each frame, so changes made after Awake show.
+        SetMaterialProperties();
         Graphics.Blit(source, destination, material);
     }
 

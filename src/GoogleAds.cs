@@ -90,15 +90,15 @@ public class GoogleAds : MonoBehaviour
     }
 
     /// <summary>
-    /// Does nothing unless an interstitial has loaded. Each show starts a new request, so the next
-    /// call has an ad to show.
+    /// Does nothing unless an interstitial has loaded. Each show, once closed, starts a new request,
+    /// so the next call has an ad to show.
     /// </summary>
     public void ShowAdmobInterstitial()
     {
         if (AdmobInterstitial.IsLoaded())
         {
             AdmobInterstitial.Show();
-            StartCoroutine(RequestAdmobInterstitial());
+            AdmobInterstitial.OnAdClosed += (sender, args) => StartCoroutine(RequestAdmobInterstitial());
         }
     }
 }

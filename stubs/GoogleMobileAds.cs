@@ -1,6 +1,7 @@
 // Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api, AdMob). No ad is fetched or shown: a
 // banner or interstitial keeps its loaded and shown state and prints what it does, with its ad unit
-// id and the request's extras.
+// id and the request's extras. A shown interstitial stays on screen until the host closes it.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -77,8 +78,21 @@ namespace GoogleMobileAds.Api
     /// <summary>Loaded after LoadAd until it is shown.</summary>
     public class InterstitialAd : AdView
     {
-        public InterstitialAd(string adUnitId) : base($"interstitial '{adUnitId}'") { }
+        /// <summary>The newest interstitial, for the host.</summary>
+        public static InterstitialAd last;
+
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public InterstitialAd(string adUnitId) : base($"interstitial '{adUnitId}'") => last = this;
 
         public bool IsLoaded() => loaded && !shown;
+
+        /// <summary>The player closes the shown interstitial.</summary>
+        public void Close()
+        {
+            loaded = shown = false;
+            Print("closed");
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
     }
 }

@@ -48,6 +48,8 @@ namespace UnityEngine
             Host.objects.Where(o => ReferenceEquals(o.transform.parent?.gameObject, obj)).ToList().ForEach(DestroyImmediate);
         }
 
+        public static void DestroyImmediate(Material material) => material.destroyed = true;
+
         public static void DontDestroyOnLoad(GameObject target) => target.kept = true;
 
         public static T FindObjectOfType<T>() where T : Object =>

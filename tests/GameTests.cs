@@ -185,6 +185,9 @@ public class GameTests
         ads.ShowAdmobInterstitial();
         for (int i = 0; i < 180; i++)
             Host.Frame();
+        GoogleMobileAds.Api.InterstitialAd.last.Close();
+        for (int i = 0; i < 180; i++)
+            Host.Frame();
 
         Assert.Equal(new[]
         {
@@ -194,6 +197,7 @@ public class GameTests
             "AdMob: SmartBanner banner YOUR_ADMOB_BANNER_ID at Bottom hidden",
             "AdMob: SmartBanner banner YOUR_ADMOB_BANNER_ID at Bottom shown",
             "AdMob: interstitial '' shown",
+            "AdMob: interstitial '' closed",
             "AdMob: interstitial '' destroyed",
             "AdMob: interstitial '' loaded (npa 0)",
         }, log.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries));
@@ -261,5 +265,11 @@ public class GameTests
             + " _ColorOverlay=RGBA(1.000, 1.000, 1.000, 0.100) _ColorTopLeft=RGBA(1.000, 0.000, 0.500, 1.000)"
             + " _ColorTopRight=RGBA(0.000, 0.500, 1.000, 1.000) _OffsetHorizontal=0 _OffsetVertical=0"
             + " _VignetteMask=VignetteMask _VignetteMax=1 _VignetteMin=0 _VignetteRadius=1.77 INVERT_MASK", camera);
+
+        var vignette = new GameObject("Camera").AddComponent<ColorfulVignetteEffect>();
+        vignette.gameObject.AddComponent<Camera>();
+        vignette.radius = 2.5f;
+        Host.Frame();
+        Assert.Contains("_VignetteRadius=2.5", Host.screen.blitMaterial.ToString());
     }
 }

@@ -19,7 +19,7 @@ public class PhysicsBall : MonoBehaviour
     private void Start()
     {
         TouchGO.transform.parent = null;
-        TouchGO.transform.position = new Vector3(0, 0, -100);
+        TouchGO.transform.position = HidePos;
     }
 
     private void Update()

@@ -66,7 +66,7 @@ public static class Localizator
         }
         catch (System.Exception e)
         {
-            Debug.Log(e.StackTrace.ToString());
+            Debug.Log(e.StackTrace);
         }
         return result;
     }
